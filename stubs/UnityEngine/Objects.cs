@@ -83,6 +83,7 @@ namespace UnityEngine
             return null;
         }
         public Component GetComponent(string typeName) => components.FirstOrDefault(c => c.GetType().Name == typeName);
+        public T[] GetComponents<T>() where T : class => components.OfType<T>().ToArray();
         public bool TryGetComponent<T>(out T component) where T : class { component = GetComponent<T>(); return component != null; }
 
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => !o.destroyed && o.name == name && o.activeInHierarchy);
