@@ -47,9 +47,9 @@ public static class Scenes
         var e = Obj(n, null, n == "E-I" ? "Giant" : "Enemy");
         var st = e.AddComponent<MyState>(); st.animator = e.AddComponent<Animator>();
         e.AddComponent<SpriteRenderer>(); e.AddComponent<CircleCollider2D>().radius = 1f;
-        e.AddComponent<Rigidbody2D>().gravityScale = 0; e.AddComponent<AudioSource>();
-        var ai = e.AddComponent<EnemyAI>(); e.AddComponent<BatchScript>();
-        var cs = e.AddComponent<CombatScript>(); cs.myState = st; ai.myState = st; ai.combatCode = cs;
+        Body(e); e.AddComponent<AudioSource>();
+        var cs = e.AddComponent<CombatScript>(); cs.myState = st;
+        var ai = e.AddComponent<EnemyAI>(); e.AddComponent<BatchScript>(); ai.myState = st; ai.combatCode = cs;
         e.AddComponent<Flasher>();
         if (n == "E-B") { var ad = e.AddComponent<AliveORDead>(); ad.myState = st; ai.waveType = true; }
         else { var rs = e.AddComponent<Respawning>(); rs.myState = st; }
@@ -61,12 +61,15 @@ public static class Scenes
         return e;
     }
 
+    // Fighters are light bodies, so the scripts' small impulses give walking speeds.
+    static void Body(GameObject go) { var rb = go.AddComponent<Rigidbody2D>(); rb.gravityScale = 0; rb.mass = 0.01f; rb.constraints = RigidbodyConstraints2D.FreezeRotation; }
+
     static GameObject Fighter(string name, string tag, Vector3 pos, string[] sounds)
     {
         var p = Obj(name, null, tag);
         p.transform.position = pos;
         var st = p.AddComponent<MyState>(); st.animator = p.AddComponent<Animator>();
-        p.AddComponent<SpriteRenderer>(); p.AddComponent<CircleCollider2D>().radius = 1f; p.AddComponent<Rigidbody2D>().gravityScale = 0;
+        p.AddComponent<SpriteRenderer>(); p.AddComponent<CircleCollider2D>().radius = 1f; Body(p);
         p.AddComponent<CombatScript>().myState = st;
         p.AddComponent<Flasher>();
         var hp = Sprite(name + "HP", p); hp.AddComponent<HealthBar>();
