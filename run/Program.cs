@@ -20,9 +20,19 @@ public static class Start
     {
         Console.SetOut(output);
         Engine.Reset();
+        // A fresh start: the game's static state begins as the program loads it.
+        TutState.tutPhase = 0; PauseMenu.gamePaused = PauseMenu.gameOver = false; Languages.lang = 0;
         Scenes.Register();
         SceneManager.Load(scene);
-        float clock = 0f;
+        clock = 0f;
+        Continue(script);
+    }
+
+    static float clock;
+
+    /// <summary>Goes on playing the loaded scene; times are counted from the scene's start.</summary>
+    public static void Continue(params string[] script)
+    {
         foreach (var line in script.Select(l => l.Trim()).Where(l => l != "" && !l.StartsWith("#")))
         {
             var part = line.Split(' ');

@@ -80,9 +80,9 @@ public class loadingFader : MonoBehaviour{
             this.transform.Find("LoadScreen").gameObject.GetComponent<CanvasGroup>().alpha = Mathf.Lerp(1, 0, k / totTime);
             yield return null;
         }
-        // The tutorial phase moves on only after the fade, and the overlay then destroys itself,
-        // which also ends its coroutines.
-        TutState.tutPhase = 1;
+        // The tutorial phase moves on only after the fade, and only in the tutorial; the overlay
+        // then destroys itself, which also ends its coroutines.
+        if(this.gameObject.name == "CanvasTut"){ TutState.tutPhase = 1; }
         Destroy(this.gameObject);
     }
 

@@ -58,7 +58,7 @@ namespace UnityEngine
             blank.name = path;
             return blank;
         }
-        public static Object Load(string path) => Load(path, typeof(GameObject));
+        public static Object Load(string path) => registry.TryGetValue(path, out var o) ? o : null;
         public static T Load<T>(string path) where T : Object, new() => Load(path, typeof(T)) as T;
     }
 

@@ -20,12 +20,11 @@ public class JobTests
     [Fact]
     public void LanguageCyclesAndRewritesMenu()
     {
-        Languages.lang = 0;
         Play(0, "0.1 click nextLang");
         Assert.Equal("SPEEL", Find("Play").GetComponent<Text>().text);
-        Play(0, "0.1 click nextLang");
+        Start.Continue("0.2 click nextLang");
         Assert.Equal("DLALA", Find("Play").GetComponent<Text>().text);
-        Play(0, "0.1 click nextLang");
+        Start.Continue("0.3 click nextLang");
         Assert.Equal("PLAY", Find("Play").GetComponent<Text>().text);
     }
 
@@ -40,7 +39,6 @@ public class JobTests
     [Fact]
     public void LoadLevelReachesGameScene()
     {
-        Languages.lang = 0;
         var text = Play(0, "0.1 click LoadLevel 1", "12 show");
         Assert.Contains("scene 1", text);
         Assert.NotNull(Camera.main.GetComponent<WorldRooms>());
@@ -72,6 +70,134 @@ public class JobTests
     }
 
     [Fact]
+    public void CreditsSwapMenuAndSlideCamera()
+    {
+        Play(0, "0.1 click showHideCredits", "1 show");
+        Assert.False(Find("Canvas").GetComponent<Credits>().menu.activeSelf);
+        Assert.Equal(-42.84f, Find("Main Camera").transform.position.x, 2);
+    }
+
+    [Fact]
+    public void QuitCallsApplicationQuit()
+    {
+        Application.quitRequested = false;
+        Play(0, "0.1 click QuitGame");
+        Assert.True(Application.quitRequested);
+    }
+
+    [Fact]
+    public void PassingACornerMovesToNextRoomAndSpawnsIt()
+    {
+        Play(1, "1 press W", "1 press UpArrow", "7 show");
+        var rooms = Camera.main.GetComponent<WorldRooms>();
+        Assert.Equal(new[] { 3, 4 }, rooms.curr.number);
+        Assert.Equal(rooms.curr.batchCount, rooms.curr.myBatch.Count);
+        Assert.Equal(4, rooms.curr.myPoints.Count);
+    }
+
+    [Fact]
+    public void MinionsDefeatRoomEnemies()
+    {
+        Play(1, "0.1 show");
+        var rooms = Camera.main.GetComponent<WorldRooms>();
+        rooms.curr.setContains(0, 1);
+        Camera.main.GetComponent<BatchSpawner>().spawnBlock(rooms.curr);
+        Assert.NotEmpty(rooms.curr.myBatch);
+        Start.Continue("5 show");
+        Assert.Empty(rooms.curr.myBatch);
+    }
+
+    [Fact]
+    public void AfrikanerThrowsBombAndAims()
+    {
+        Play(1, "1 press K", "1.1 release K");
+        Assert.NotNull(Find("Bomb"));
+        Start.Continue("1.5 press L", "1.6 release L");
+        Assert.Equal("A-BR", Find("A").GetComponent<MyState>().getAction());
+    }
+
+    [Fact]
+    public void ZuluDashesAndBlocks()
+    {
+        Play(1, "1 press Keypad5", "1.05 show");
+        Assert.Equal("DG", Find("Z").GetComponent<MyState>().getAction());
+        Start.Continue("1.5 release Keypad5", "2 press Keypad6", "2.1 show");
+        Assert.True(Find("Z").GetComponent<Abilities>().isBlocking());
+        // A block facing away from the hit's direction takes no damage.
+        Find("Z").GetComponent<CombatScript>().takeDmg(3, 1f, "TL");
+        Assert.Equal(12, Find("Z").GetComponent<MyState>().getHP());
+    }
+
+    [Fact]
+    public void LastLifeTopplesAndRespawnsBesideWives()
+    {
+        Play(1, "0.1 show");
+        var st = Find("A").GetComponent<MyState>();
+        st.setHP(0);
+        Start.Continue("0.3 show");
+        Assert.False(st.isAlive());
+        Start.Continue("2 show");
+        Assert.True(st.isAlive());
+        Assert.True(Vector3.Distance(st.transform.position, Find("Spouses").transform.position) < 6f);
+    }
+
+    [Fact]
+    public void AllDownWithWivesDeadLoses()
+    {
+        Play(1, "0.1 show");
+        foreach (var n in new[] { "A", "Z", "Spouses" }) Find(n).GetComponent<MyState>().setHP(0);
+        Start.Continue("0.5 show");
+        Assert.True(PauseMenu.gameOver);
+        Assert.True(Find("LoseScreen").activeSelf);
+    }
+
+    [Fact]
+    public void LevelRisesAndFifthGiantWins()
+    {
+        Play(1, "0.1 show");
+        var ws = Camera.main.GetComponent<WorldState>();
+        for (int k = 0; k < 4; k++) ws.LevelUp();
+        Assert.Equal(5, ws.getLevel());
+        Assert.False(PauseMenu.gameOver);
+        ws.LevelUp();
+        Assert.True(PauseMenu.gameOver);
+        Assert.True(Find("WinScreen").activeSelf);
+    }
+
+    [Fact]
+    public void WavesComeWhileWivesAreCarried()
+    {
+        Play(1, "1 press D", "1.5 release D", "1.5 press I", "1.6 release I");
+        var waves = Camera.main.GetComponent<WaveSpawner>();
+        waves.waveTimer = 0.1f;
+        Start.Continue("2 show");
+        Assert.True(waves.waveActive);
+        Assert.NotEmpty(waves.spawnlings);
+        Camera.main.GetComponent<CamNav>().respawnWave();
+        Start.Continue("2.1 show");
+        Assert.True(waves.spawnlings.TrueForAll(e => e.GetComponent<EnemyAI>().waveType));
+    }
+
+    [Fact]
+    public void RecallNeedsBothPlayersHolding()
+    {
+        Play(1, "1 press D", "1.5 release D", "1.5 press I", "1.6 release I", "1.7 press W", "1.7 press UpArrow", "8 release W", "8 release UpArrow", "8.1 press I", "8.2 release I");
+        Assert.NotEqual(new[] { 3, 3 }, Camera.main.GetComponent<WorldRooms>().curr.number);
+        Start.Continue("9 press I", "9 press Keypad8", "11 release I", "11 release Keypad8");
+        Assert.Same(Camera.main.GetComponent<WorldRooms>().spouseRoom, Camera.main.GetComponent<WorldRooms>().curr);
+    }
+
+    [Fact]
+    public void TutorialHasFixedGiantAndBathRooms()
+    {
+        Play(2, "0.5 show");
+        var rooms = Camera.main.GetComponent<WorldRooms>();
+        Assert.Equal("Main CameraTut", Camera.main.gameObject.name);
+        Assert.Equal(9, rooms.getRoom(7, 7).contains);
+        Assert.Equal(10, rooms.getRoom(6, 6).contains);
+    }
+
+    [Fact]
     public void ArmourFactorMultipliesDamage()
     {
         Play(1, "0.1 show");
@@ -90,3 +216,4 @@ public class JobTests
         Assert.Equal("Z-A-BR1-I", st.getState());
     }
 }
+
