@@ -217,3 +217,24 @@ public class JobTests
     }
 }
 
+
+public class GiantTests
+{
+    [Fact]
+    public void GiantFightsAndItsFallRaisesTheLevel()
+    {
+        var output = new StringWriter();
+        Start.Play(1, new[] { "0.1 show" }, output);
+        var rooms = Camera.main.GetComponent<WorldRooms>();
+        rooms.curr.setContains(9, 1);
+        Camera.main.GetComponent<BatchSpawner>().spawnBlock(rooms.curr);
+        var giant = rooms.curr.myBatch[0];
+        Start.Continue("5 show");
+        Assert.Contains(UnityEngine.Engine.objects, o => o.name == "E-N" || o.name.StartsWith("FireBall") || o.name.StartsWith("FirePillar"));
+        giant.GetComponent<MyState>().setLives(1);
+        giant.GetComponent<MyState>().setHP(0);
+        Start.Continue("5.5 show");
+        Assert.Equal(2, Camera.main.GetComponent<WorldState>().getLevel());
+        Assert.True(GameObject.Find("Canvas").transform.Find("LevelScreen").gameObject.activeSelf);
+    }
+}
