@@ -156,6 +156,8 @@ public static class Scenes
         if (camName == "Main Camera")
             foreach (var pos in new[] { new Vector3(-40, 100, 0), new Vector3(120, 140, 0) })
             { var shrine = Sprite("Shrine", null); shrine.tag = "Shrine"; shrine.transform.position = pos; shrine.AddComponent<ShrineScript>(); }
+        if (camName == "Main Camera")
+        { var spawner = Obj("Spawner", null, "Spawner"); spawner.transform.position = new Vector3(0, 240, 0); spawner.AddComponent<EnemySpawner>(); }
 
         var canvas = Obj("Canvas");
         var level = Obj("LevelScreen", canvas, active: false);

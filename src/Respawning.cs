@@ -97,6 +97,8 @@ public class Respawning : MonoBehaviour{
                         Transform cr = Camera.main.gameObject.transform.Find("SpouseDeath");
                         AudioSource deaSourc = cr.GetComponent<AudioSource>();
                         deaSourc.Play();
+                        // Shrines wait until the wives have been parked to wait for revival.
+                        myState.setRespawnTime(respawnFreq);
                     }
                     
                     fallTime = 0;
@@ -225,6 +227,7 @@ public class Respawning : MonoBehaviour{
                     shadow.gameObject.SetActive(false);
                     waitingAtBath = true;
                     this.transform.position = new Vector3(1000, 1000, 0);
+                    myState.setRespawnTime(0);
                 }
             }
 

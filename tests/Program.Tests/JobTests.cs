@@ -238,3 +238,35 @@ public class GiantTests
         Assert.True(GameObject.Find("Canvas").transform.Find("LevelScreen").gameObject.activeSelf);
     }
 }
+
+public class WivesTests
+{
+    [Fact]
+    public void DeadWivesWaitAtShrineAndAreRevivedThere()
+    {
+        Start.Play(1, new[] { "0.1 show" }, new StringWriter());
+        var wives = GameObject.Find("Spouses");
+        wives.GetComponent<MyState>().setHP(0);
+        Start.Continue("2 show");
+        Assert.False(wives.GetComponent<MyState>().isAlive());
+        Assert.True(wives.GetComponent<Respawning>().waitingAtBath);
+        Assert.True(Vector3.Distance(wives.transform.position, Camera.main.GetComponent<CamNav>().getClosestShrine().transform.position) < 6f);
+        var a = GameObject.Find("A");
+        a.transform.position = wives.transform.position;
+        a.GetComponent<ManageCompany>().manageSpouse();
+        Assert.True(wives.GetComponent<MyState>().isAlive());
+        Assert.True(wives.GetComponent<MyState>().isFollowing());
+    }
+}
+
+public class SpawnerTests
+{
+    [Fact]
+    public void SpawnerKeepsWaveEnemiesByLevel()
+    {
+        Start.Play(1, new[] { "1 show" }, new StringWriter());
+        var spawned = UnityEngine.Engine.objects.FindAll(o => o.name == "E-B");
+        Assert.Equal(2, spawned.Count);
+        Assert.True(spawned.TrueForAll(e => e.GetComponent<EnemyAI>().waveType));
+    }
+}
