@@ -270,3 +270,64 @@ public class SpawnerTests
         Assert.True(spawned.TrueForAll(e => e.GetComponent<EnemyAI>().waveType));
     }
 }
+
+public class RuleTests
+{
+    [Fact]
+    public void TextsInThreeLanguagesAndErrors()
+    {
+        Languages.lang = 1;
+        Assert.Equal("VERLAAT", Languages.getText("QUIT"));
+        Assert.Equal("afr Error", Languages.getText("missing"));
+        Languages.lang = 2;
+        Assert.Equal("YEKA", Languages.getText("QUIT"));
+        Languages.lang = 3;
+        Assert.Equal("getText() Error", Languages.getText("QUIT"));
+        Languages.lang = 0;
+    }
+
+    [Fact]
+    public void UnlinkedDoorBorrowsOppositeThenPrevious()
+    {
+        var corner = new room(new[] { 0, 0 }, new Vector2(0, 0), 3);
+        var above = new room(new[] { 1, 0 }, new Vector2(-12, 6), 3);
+        corner.setPath(above, null);
+        // Only the TL door exists, so every other slot takes it.
+        Assert.Equal(new Vector2(-5, 2), corner.links[0]);
+        Assert.Equal(corner.links[0], corner.links[2]);
+        Assert.Equal(corner.links[0], corner.links[1]);
+        Assert.Equal(1, corner.totalLinks);
+    }
+
+    [Fact]
+    public void PressingSameDirectionTurnsOn()
+    {
+        Start.Play(1, new[] { "0.1 show" }, new StringWriter());
+        var st = GameObject.Find("A").GetComponent<MyState>();
+        st.setDir(0);
+        Assert.Equal("BL", st.getDir());
+        st.setDir(1);
+        Assert.Equal("TL", st.getDir());
+        st.setDir(3);
+        Assert.Equal("TR", st.getDir());
+    }
+
+    [Fact]
+    public void FollowersCappedByLevelAndDroppedLastFirst()
+    {
+        Start.Play(1, new[] { "0.1 show" }, new StringWriter());
+        var a = GameObject.Find("A");
+        var company = a.GetComponent<ManageCompany>();
+        company.pickUp();
+        company.pickUp();
+        Assert.Equal(1, a.GetComponent<MyState>().totalFollowers());
+        Camera.main.GetComponent<WorldState>().LevelUp();
+        Start.Continue("0.2 show");
+        company.pickUp();
+        Assert.Equal(2, a.GetComponent<MyState>().totalFollowers());
+        var top = company.company[1];
+        company.dropOff();
+        Assert.False(top.GetComponent<MyState>().isFollowing());
+        Assert.True(company.company[0].GetComponent<MyState>().isFollowing());
+    }
+}
