@@ -117,6 +117,20 @@ public class JobTests
     }
 
     [Fact]
+    public void AfrikanerShootsNearestEnemyInFacing()
+    {
+        Play(1, "0.1 show");
+        foreach (var o in UnityEngine.Engine.objects.FindAll(o => o.tag == "Minnion")) o.SetActive(false);
+        var rooms = Camera.main.GetComponent<WorldRooms>();
+        rooms.curr.setContains(0, 1);
+        Camera.main.GetComponent<BatchSpawner>().spawnBlock(rooms.curr);
+        var target = rooms.curr.myBatch[0];
+        foreach (var e in rooms.curr.myBatch) e.transform.position = new Vector3(12, 112, 0);
+        Start.Continue("0.2 press J", "0.3 release J", "1 show");
+        Assert.True(target.GetComponent<MyState>().getHP() < 12);
+    }
+
+    [Fact]
     public void ZuluDashesAndBlocks()
     {
         Play(1, "1 press Keypad5", "1.05 show");
