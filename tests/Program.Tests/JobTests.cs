@@ -131,6 +131,23 @@ public class JobTests
     }
 
     [Fact]
+    public void RoomEnemySeeingPlayerAlertsRoomAndGhostsCloak()
+    {
+        Play(1, "0.1 show");
+        foreach (var o in UnityEngine.Engine.objects.FindAll(o => o.tag == "Minnion")) o.SetActive(false);
+        var rooms = Camera.main.GetComponent<WorldRooms>();
+        rooms.curr.setContains(4, 1);
+        Camera.main.GetComponent<BatchSpawner>().spawnBlock(rooms.curr);
+        var ghosts = rooms.curr.myBatch;
+        ghosts[0].transform.position = new Vector3(0, 125, 0);
+        for (int k = 1; k < ghosts.Count; k++) ghosts[k].transform.position = new Vector3(60, 60, 0);
+        Start.Continue("0.2 show");
+        Assert.True(ghosts.TrueForAll(g => g.GetComponent<BatchScript>().aware));
+        Start.Continue("1.5 show");
+        Assert.Contains(ghosts, g => g.GetComponent<BatchScript>().cloaked);
+    }
+
+    [Fact]
     public void ZuluDashesAndBlocks()
     {
         Play(1, "1 press Keypad5", "1.05 show");
