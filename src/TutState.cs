@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Tutorial progress shared across scripts. LevelLoader resets it to 0 before a scene loads, the
-/// loading overlay moves it to 1, and reviving the wives moves phase 3 on to 4.
+/// tutorial's loading overlay moves it to 1, and reviving the wives moves phase 3 on to 4.
 /// </summary>
 public class TutState : MonoBehaviour
 {

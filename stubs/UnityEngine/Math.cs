@@ -37,7 +37,7 @@ namespace UnityEngine
         public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
-    /// <summary>Rotation kept as Euler angles in degrees; x, y, z, w are the quaternion's parts.</summary>
+    /// <summary>Rotation kept as Euler angles in degrees; z is the quaternion's z part.</summary>
     public struct Quaternion
     {
         internal Vector3 euler;
@@ -46,7 +46,6 @@ namespace UnityEngine
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => t >= 1f ? b : Euler(Mathf.Lerp(a.euler.x, b.euler.x, t), Mathf.Lerp(a.euler.y, b.euler.y, t), Mathf.Lerp(a.euler.z, b.euler.z, t));
         public Vector3 eulerAngles => euler;
         public float z => (float)Math.Sin(euler.z * Math.PI / 360.0);
-        public float w => (float)Math.Cos(euler.z * Math.PI / 360.0);
         internal static Vector3 Wrap(Vector3 v) => new Vector3(W(v.x), W(v.y), W(v.z));
         static float W(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
     }

@@ -43,8 +43,6 @@ namespace UnityEngine
             copy.transform.rotation = rotation;
             return copy;
         }
-        public static T Instantiate<T>(T original) where T : Object
-            => (T)Instantiate(original, ((original as GameObject) ?? (original as Component).gameObject).transform.position, Quaternion.Euler(0, 0, 0));
     }
 
     public class GameObject : Object
@@ -146,8 +144,6 @@ namespace UnityEngine
                 position = world;
             }
         }
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
 
         public Transform Find(string path)
         {

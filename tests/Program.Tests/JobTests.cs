@@ -17,6 +17,16 @@ public class JobTests
 
     static GameObject Find(string name) => GameObject.Find(name);
 
+    /// <summary>Fills the current room with a group, with the minions put away so they don't fight it.</summary>
+    static System.Collections.Generic.List<GameObject> SpawnWithoutMinions(int contains)
+    {
+        foreach (var o in UnityEngine.Engine.objects.FindAll(o => o.tag == "Minnion")) o.SetActive(false);
+        var rooms = Camera.main.GetComponent<WorldRooms>();
+        rooms.curr.setContains(contains, 1);
+        Camera.main.GetComponent<BatchSpawner>().spawnBlock(rooms.curr);
+        return rooms.curr.myBatch;
+    }
+
     [Fact]
     public void LanguageCyclesAndRewritesMenu()
     {
@@ -120,12 +130,9 @@ public class JobTests
     public void AfrikanerShootsNearestEnemyInFacing()
     {
         Play(1, "0.1 show");
-        foreach (var o in UnityEngine.Engine.objects.FindAll(o => o.tag == "Minnion")) o.SetActive(false);
-        var rooms = Camera.main.GetComponent<WorldRooms>();
-        rooms.curr.setContains(0, 1);
-        Camera.main.GetComponent<BatchSpawner>().spawnBlock(rooms.curr);
-        var target = rooms.curr.myBatch[0];
-        foreach (var e in rooms.curr.myBatch) e.transform.position = new Vector3(12, 112, 0);
+        var enemies = SpawnWithoutMinions(0);
+        var target = enemies[0];
+        foreach (var e in enemies) e.transform.position = new Vector3(12, 112, 0);
         Start.Continue("0.2 press J", "0.3 release J", "1 show");
         Assert.True(target.GetComponent<MyState>().getHP() < 12);
     }
@@ -134,11 +141,7 @@ public class JobTests
     public void RoomEnemySeeingPlayerAlertsRoomAndGhostsCloak()
     {
         Play(1, "0.1 show");
-        foreach (var o in UnityEngine.Engine.objects.FindAll(o => o.tag == "Minnion")) o.SetActive(false);
-        var rooms = Camera.main.GetComponent<WorldRooms>();
-        rooms.curr.setContains(4, 1);
-        Camera.main.GetComponent<BatchSpawner>().spawnBlock(rooms.curr);
-        var ghosts = rooms.curr.myBatch;
+        var ghosts = SpawnWithoutMinions(4);
         ghosts[0].transform.position = new Vector3(0, 125, 0);
         for (int k = 1; k < ghosts.Count; k++) ghosts[k].transform.position = new Vector3(60, 60, 0);
         Start.Continue("0.2 show");
