@@ -39,7 +39,7 @@ public static class Scenes
 
     static GameObject FireBall(string name, GameObject parent)
     {
-        var go = Sprite(name, parent); go.AddComponent<Rigidbody2D>().gravityScale = 0; go.AddComponent<FireBall>(); return go;
+        var go = Sprite(name, parent); Body(go); go.AddComponent<FireBall>(); return go;
     }
 
     static GameObject Enemy(string n)
@@ -61,7 +61,7 @@ public static class Scenes
         return e;
     }
 
-    // Fighters are light bodies, so the scripts' small impulses give walking speeds.
+    // Fighters and fireballs are light bodies, so the scripts' small impulses give walking speeds.
     static void Body(GameObject go) { var rb = go.AddComponent<Rigidbody2D>(); rb.gravityScale = 0; rb.mass = 0.01f; rb.constraints = RigidbodyConstraints2D.FreezeRotation; }
 
     static GameObject Fighter(string name, string tag, Vector3 pos, string[] sounds)
@@ -156,6 +156,8 @@ public static class Scenes
         if (camName == "Main Camera")
             foreach (var pos in new[] { new Vector3(-40, 100, 0), new Vector3(120, 140, 0) })
             { var shrine = Sprite("Shrine", null); shrine.tag = "Shrine"; shrine.transform.position = pos; shrine.AddComponent<ShrineScript>(); }
+        var grass = Sprite("Grass", null); grass.transform.position = new Vector3(-2, 119, 0);
+        grass.AddComponent<CircleCollider2D>().isTrigger = true; grass.AddComponent<Grass>().animator = grass.GetComponent<Animator>();
         if (camName == "Main Camera")
         { var spawner = Obj("Spawner", null, "Spawner"); spawner.transform.position = new Vector3(0, 240, 0); spawner.AddComponent<EnemySpawner>(); }
 

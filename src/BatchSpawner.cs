@@ -26,7 +26,7 @@ public class BatchSpawner : MonoBehaviour
         enemArr[4] = "E-O";
         enemArr[5] = "E-M";
         enemArr[6] = "E-G";
-        enemArr[7] = "E-T";
+        enemArr[7] = "E-W";
         enemArr[8] = "E-S";
         enemArr[9] = "E-I";
         enemArr[10] = "HotBath";

@@ -170,7 +170,7 @@ namespace UnityEngine
         public static void Reset()
         {
             objects.Clear(); pendingDestroy.Clear(); pendingComponents.Clear();
-            Input.Clear(); Time.timeScale = 1f; frame = 0; afterFrame = null;
+            Input.Clear(); Time.timeScale = 1f; frame = 0; afterFrame = null; Random.source = new System.Random(1);
         }
 
         static bool Call(Component c, string method, params object[] args)

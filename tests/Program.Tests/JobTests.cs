@@ -232,6 +232,28 @@ public class JobTests
     }
 
     [Fact]
+    public void MenuFiguresWander()
+    {
+        Play(0, "10 show");
+        Assert.Contains(new[] { Find("A"), Find("Z") }, f => f.transform.position.y != -3f);
+    }
+
+    [Fact]
+    public void GridGivesGroupsByLevelAndHoldersGiantOrBath()
+    {
+        Play(1, "0.1 show");
+        var rooms = Camera.main.GetComponent<WorldRooms>();
+        var plain = rooms.allRooms.Where(r => !r.holder && r != rooms.curr).ToList();
+        Assert.All(plain, r => Assert.InRange(r.contains, 0, 4));
+        Assert.All(rooms.allRooms, r => Assert.True(r.totalLinks > 0));
+        Assert.Contains(rooms.allRooms, r => r.giant && r.contains == 9);
+        Assert.Contains(rooms.allRooms, r => r.holder && !r.giant && r.contains == 10);
+        for (int k = 0; k < 3; k++) Camera.main.GetComponent<WorldState>().LevelUp();
+        Assert.Contains(plain, r => r.contains == 7);
+        Assert.All(plain, r => Assert.InRange(r.contains, 0, 7));
+    }
+
+    [Fact]
     public void ArmourFactorMultipliesDamage()
     {
         Play(1, "0.1 show");
@@ -363,5 +385,97 @@ public class RuleTests
         company.dropOff();
         Assert.False(top.GetComponent<MyState>().isFollowing());
         Assert.True(company.company[0].GetComponent<MyState>().isFollowing());
+    }
+}
+
+public class KindTests
+{
+    static System.Collections.Generic.List<GameObject> Spawn(int contains, params string[] script)
+    {
+        Start.Play(1, script.Length > 0 ? script : new[] { "0.1 show" }, new StringWriter());
+        foreach (var o in UnityEngine.Engine.objects.FindAll(o => o.tag == "Minnion")) o.SetActive(false);
+        var rooms = Camera.main.GetComponent<WorldRooms>();
+        rooms.curr.setContains(contains, 1);
+        Camera.main.GetComponent<BatchSpawner>().spawnBlock(rooms.curr);
+        return rooms.curr.myBatch.ToList();
+    }
+
+    /// <summary>Runs frames until the condition holds, for at most the given seconds.</summary>
+    static bool Within(float seconds, System.Func<bool> condition)
+    {
+        for (float t = 0; t < seconds; t += Time.step) { UnityEngine.Engine.Step(); if (condition()) return true; }
+        return false;
+    }
+
+    static int PlayersHP() => GameObject.Find("A").GetComponent<MyState>().getHP() + GameObject.Find("Z").GetComponent<MyState>().getHP();
+
+    [Fact]
+    public void DefenderSpiderAndExploderHurtPlayers()
+    {
+        foreach (var contains in new[] { 1, 8, 2 })
+        {
+            var batch = Spawn(contains);
+            Assert.True(Within(8, () => PlayersHP() < 24), "contains " + contains);
+        }
+        Assert.Contains(UnityEngine.Engine.objects, o => o.name == "Explosion");
+    }
+
+    [Fact]
+    public void PoisonJumperAndGorillaLeapAndLand()
+    {
+        var jumpers = Spawn(3);
+        Assert.True(Within(5, () => jumpers.Exists(j => j.GetComponent<BatchScript>().airborne)));
+        Assert.True(Within(5, () => UnityEngine.Engine.objects.Exists(o => o.name == "E-PBoom")));
+
+        var gorilla = Spawn(6)[0];
+        gorilla.transform.position = new Vector3(-4, 139, 0);
+        Assert.True(Within(1, () => gorilla.GetComponent<BatchScript>().aware));
+        gorilla.transform.position = new Vector3(-4, 150, 0);
+        Assert.True(Within(3, () => gorilla.GetComponent<MyState>().getAction() == "J"));
+        Assert.True(gorilla.transform.Find("Leap").gameObject.activeSelf);
+        Assert.True(Within(5, () => !gorilla.GetComponent<BatchScript>().airborne));
+        Assert.True(Vector3.Distance(gorilla.transform.position, GameObject.Find("A").transform.position) < 1f);
+        Assert.True(Within(5, () => gorilla.GetComponent<MyState>().getAction() == "A" || gorilla.GetComponent<MyState>().getAction() == "S"));
+    }
+
+    [Fact]
+    public void WitchCallsWaveAndBuffsIt()
+    {
+        var witches = Spawn(7, "1 press D", "1.5 release D", "1.5 press I", "1.6 release I", "1.8 show");
+        Assert.Equal("E-W", witches[0].name);
+        var waves = Camera.main.GetComponent<WaveSpawner>();
+        Assert.True(Within(1, () => waves.waveActive));
+        Assert.True(Within(3, () => waves.spawnlings.Exists(e => e.transform.localScale.x > 1.5f)));
+    }
+
+    [Fact]
+    public void ShamanFireballsFallOnPlayers()
+    {
+        Spawn(5);
+        Assert.True(Within(1, () => UnityEngine.Engine.objects.Exists(o => o.GetComponent<FireShadow>() != null)));
+        Assert.True(Within(1, () => UnityEngine.Engine.objects.Exists(o => o.GetComponent<FireFlame>() != null)));
+        Assert.True(Within(8, () => PlayersHP() < 24));
+        Assert.Contains(UnityEngine.Engine.objects, o => o.name == "Boom");
+    }
+}
+
+public class EffectTests
+{
+    [Fact]
+    public void GrassSwaysHitsFlashAndShadowsFollowFacing()
+    {
+        Start.Play(1, new[] { "1 press D", "1.3 show" }, new StringWriter());
+        Assert.Equal("S-BR", GameObject.Find("Grass").GetComponent<Animator>().state);
+        var z = GameObject.Find("Z");
+        z.GetComponent<CombatScript>().takeDmg(1, 0f, "BL");
+        Start.Continue("1.35 show");
+        Assert.Equal("White", z.GetComponent<Flasher>().colour);
+        Start.Continue("1.5 show");
+        Assert.Equal("Red", z.GetComponent<Flasher>().colour);
+
+        var spider = Object.Instantiate(Resources.Load("Enemies/E-S", typeof(GameObject)), new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)) as GameObject;
+        spider.GetComponent<MyState>().setDir(0);
+        Start.Continue("1.6 show");
+        Assert.Equal(new Vector3(0.2f, -2.3f, 0), spider.transform.Find("E-SShadow").position);
     }
 }
