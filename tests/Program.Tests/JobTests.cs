@@ -356,6 +356,19 @@ public class RuleTests
     }
 
     [Fact]
+    public void GroupSizesScaleWithLevelAndHoldersHoldOne()
+    {
+        var r = new room(new[] { 0, 0 }, new Vector2(0, 0), 3);
+        r.setContains(1, 3);
+        Assert.Equal(0, r.batchCount % 3);
+        Assert.InRange(r.batchCount, 15, 27);
+        r.setContains(9, 3);
+        Assert.Equal(1, r.batchCount);
+        r.setContains(100, 3);
+        Assert.Equal(0, r.batchCount);
+    }
+
+    [Fact]
     public void PressingSameDirectionTurnsOn()
     {
         Start.Play(1, new[] { "0.1 show" }, new StringWriter());
@@ -366,6 +379,26 @@ public class RuleTests
         Assert.Equal("TL", st.getDir());
         st.setDir(3);
         Assert.Equal("TR", st.getDir());
+    }
+
+    [Fact]
+    public void OutOfSightOfWivesRespawnBesideLivingPlayerThenBothTogether()
+    {
+        Start.Play(1, new[] { "0.1 show" }, new StringWriter());
+        var rooms = Camera.main.GetComponent<WorldRooms>();
+        rooms.spouseRoom = rooms.getRoom(0, 0);
+        var a = GameObject.Find("A").GetComponent<MyState>();
+        var z = GameObject.Find("Z").GetComponent<MyState>();
+        z.transform.position = new Vector3(8, 115, 0);
+        a.setHP(0);
+        Start.Continue("2 show");
+        Assert.True(a.isAlive());
+        Assert.True(Vector3.Distance(a.transform.position, z.transform.position) < 6f);
+        a.setHP(0);
+        z.setHP(0);
+        Start.Continue("4 show");
+        Assert.True(a.isAlive() && z.isAlive());
+        Assert.Same(rooms.spouseRoom, rooms.curr);
     }
 
     [Fact]
