@@ -64,6 +64,17 @@ public class JobTests
     }
 
     [Fact]
+    public void PauseMenuTogglesAndQuitsToMenu()
+    {
+        Play(1, "1 press Escape", "1.1 release Escape", "1.2 click ToggleUI", "1.3 click TogglePrompts");
+        Assert.False(Find("AHP").GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal("ENABLE PROMPTS", Find("Prompts").GetComponent<Text>().text);
+        Start.Continue("1.4 click QuitGame", "1.5 show");
+        Assert.Equal(0, UnityEngine.SceneManagement.SceneManager.current);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
     public void WalkingMovesAlongDiagonal()
     {
         Play(1, "1 press D", "1.5 release D");
@@ -148,6 +159,30 @@ public class JobTests
         Assert.True(ghosts.TrueForAll(g => g.GetComponent<BatchScript>().aware));
         Start.Continue("1.5 show");
         Assert.Contains(ghosts, g => g.GetComponent<BatchScript>().cloaked);
+    }
+
+    [Fact]
+    public void ZuluSwipesEnemiesInFront()
+    {
+        Play(1, "0.1 show");
+        var enemies = SpawnWithoutMinions(0);
+        foreach (var e in enemies) e.SetActive(false);
+        enemies[0].SetActive(true);
+        enemies[0].transform.position = new Vector3(6, 119, 0);
+        Start.Continue("0.12 press Keypad4", "0.2 release Keypad4", "0.6 show");
+        Assert.True(enemies[0].GetComponent<MyState>().getHP() < 12);
+    }
+
+    [Fact]
+    public void DefenderTurnsAwayHitsFromItsFront()
+    {
+        Play(1, "0.1 show");
+        var defender = SpawnWithoutMinions(1)[0].GetComponent<MyState>();
+        defender.setDir("TL");
+        defender.GetComponent<CombatScript>().takeDmg(3, 1f, "BR");
+        Assert.Equal(12, defender.getHP());
+        defender.GetComponent<CombatScript>().takeDmg(3, 1f, "TL");
+        Assert.Equal(9, defender.getHP());
     }
 
     [Fact]
