@@ -55,6 +55,18 @@ public class JobTests
     }
 
     [Fact]
+    public void TutorialLoadShowsTwoHintsThenPausesInChosenLanguage()
+    {
+        Play(0, "0.1 click nextLang", "0.2 click LoadLevel 2", "1.8 show");
+        Assert.Equal("- Maak die Reus dood", Find("Hint1").GetComponent<Text>().text);
+        Assert.NotNull(Find("Hint2"));
+        Assert.Null(Find("Hint3"));
+        Start.Continue("12 press Escape", "12.1 release Escape", "12.2 show");
+        Assert.Equal(1, TutState.tutPhase);
+        Assert.Equal("SPEEL", Find("Continue").GetComponent<Text>().text);
+    }
+
+    [Fact]
     public void EscapePausesAndFreezesPlayers()
     {
         Play(1, "1 press Escape", "1.1 release Escape", "1.2 show");
@@ -347,6 +359,21 @@ public class WivesTests
         a.GetComponent<ManageCompany>().manageSpouse();
         Assert.True(wives.GetComponent<MyState>().isAlive());
         Assert.True(wives.GetComponent<MyState>().isFollowing());
+    }
+}
+
+public class HealTests
+{
+    [Fact]
+    public void WivesHealNearbyAlliesOnlyWhileSetDown()
+    {
+        Start.Play(1, new[] { "1 press D", "1.5 release D", "1.5 press I", "1.6 release I", "1.8 show" }, new StringWriter());
+        var a = GameObject.Find("A").GetComponent<MyState>();
+        a.setHP(5);
+        Start.Continue("3.8 show");
+        Assert.Equal(5, a.getHP());
+        Start.Continue("3.8 press I", "3.9 release I", "6 show");
+        Assert.True(a.getHP() > 5);
     }
 }
 
