@@ -377,6 +377,37 @@ public class HealTests
     }
 }
 
+public class MinionTests
+{
+    [Fact]
+    public void ArcherShootsAndZuluMinionHitsAllFacingIt()
+    {
+        Start.Play(1, new[] { "0.1 show" }, new StringWriter());
+        foreach (var o in UnityEngine.Engine.objects.FindAll(o => o.tag == "Minnion")) o.SetActive(false);
+        var rooms = Camera.main.GetComponent<WorldRooms>();
+        rooms.curr.setContains(0, 1);
+        Camera.main.GetComponent<BatchSpawner>().spawnBlock(rooms.curr);
+        var enemies = rooms.curr.myBatch.ToList();
+        foreach (var e in enemies) e.SetActive(false);
+        var archer = UnityEngine.Engine.objects.Find(o => o.name == "A1");
+        archer.SetActive(true);
+        enemies[2].SetActive(true);
+        enemies[2].transform.position = archer.transform.position + new Vector3(-8, -4, 0);
+        Start.Continue("0.6 show");
+        Assert.True(enemies[2].GetComponent<MyState>().getHP() < 12);
+
+        archer.SetActive(false);
+        enemies[2].SetActive(false);
+        var zulu = UnityEngine.Engine.objects.Find(o => o.name == "Z1");
+        zulu.SetActive(true);
+        enemies[0].SetActive(true); enemies[1].SetActive(true);
+        enemies[0].transform.position = zulu.transform.position + new Vector3(2, -1, 0);
+        enemies[1].transform.position = zulu.transform.position + new Vector3(1, -2f, 0);
+        Start.Continue("2 show");
+        Assert.True(enemies[0].GetComponent<MyState>().getHP() < 12 && enemies[1].GetComponent<MyState>().getHP() < 12);
+    }
+}
+
 public class SpawnerTests
 {
     [Fact]
