@@ -18,7 +18,7 @@ public class JobTests
     static GameObject Find(string name) => GameObject.Find(name);
 
     /// <summary>Fills the current room with a group, with the minions put away so they don't fight it.</summary>
-    static System.Collections.Generic.List<GameObject> SpawnWithoutMinions(int contains)
+    internal static System.Collections.Generic.List<GameObject> SpawnWithoutMinions(int contains)
     {
         foreach (var o in UnityEngine.Engine.objects.FindAll(o => o.tag == "Minnion")) o.SetActive(false);
         var rooms = Camera.main.GetComponent<WorldRooms>();
@@ -383,11 +383,7 @@ public class MinionTests
     public void ArcherShootsAndZuluMinionHitsAllFacingIt()
     {
         Start.Play(1, new[] { "0.1 show" }, new StringWriter());
-        foreach (var o in UnityEngine.Engine.objects.FindAll(o => o.tag == "Minnion")) o.SetActive(false);
-        var rooms = Camera.main.GetComponent<WorldRooms>();
-        rooms.curr.setContains(0, 1);
-        Camera.main.GetComponent<BatchSpawner>().spawnBlock(rooms.curr);
-        var enemies = rooms.curr.myBatch.ToList();
+        var enemies = JobTests.SpawnWithoutMinions(0).ToList();
         foreach (var e in enemies) e.SetActive(false);
         var archer = UnityEngine.Engine.objects.Find(o => o.name == "A1");
         archer.SetActive(true);
@@ -519,11 +515,7 @@ public class KindTests
     static System.Collections.Generic.List<GameObject> Spawn(int contains, params string[] script)
     {
         Start.Play(1, script.Length > 0 ? script : new[] { "0.1 show" }, new StringWriter());
-        foreach (var o in UnityEngine.Engine.objects.FindAll(o => o.tag == "Minnion")) o.SetActive(false);
-        var rooms = Camera.main.GetComponent<WorldRooms>();
-        rooms.curr.setContains(contains, 1);
-        Camera.main.GetComponent<BatchSpawner>().spawnBlock(rooms.curr);
-        return rooms.curr.myBatch.ToList();
+        return JobTests.SpawnWithoutMinions(contains).ToList();
     }
 
     /// <summary>Runs frames until the condition holds, for at most the given seconds.</summary>
