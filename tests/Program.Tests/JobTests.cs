@@ -98,7 +98,9 @@ public class JobTests
     [Fact]
     public void WivesArePickedUpWithI()
     {
-        Play(1, "1 press D", "1.5 release D", "1.5 press I", "1.6 release I", "1.8 show");
+        Play(1, "1 press D", "1.5 release D");
+        Assert.True(Find("Spouses").transform.Find("A-PickUp").gameObject.activeSelf);
+        Start.Continue("1.5 press I", "1.6 release I", "1.8 show");
         Assert.True(Find("Spouses").GetComponent<MyState>().isFollowing());
     }
 
