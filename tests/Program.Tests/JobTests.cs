@@ -534,7 +534,7 @@ public class KindTests
     {
         foreach (var contains in new[] { 1, 8, 2 })
         {
-            var batch = Spawn(contains);
+            Spawn(contains);
             Assert.True(Within(8, () => PlayersHP() < 24), "contains " + contains);
         }
         Assert.Contains(UnityEngine.Engine.objects, o => o.name == "Explosion");
