@@ -77,11 +77,11 @@ public class Abilities : MonoBehaviour
                 this.swipeWait = false;
             }
             // Reached only when no attack interval remains. It ends any dash, stops the body and
-            // frees the character for its next action.
+            // frees the character for its next action, unless the pause above has just begun.
             this.dashing = false;
             this.velocity = new Vector2(0,0);
             this.gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
-            this.available =  true;
+            this.available =  this.attackInterval <= 0;
 
             if (this.bombAllowed > 0) {
                 this.bombAllowed -= Time.deltaTime;

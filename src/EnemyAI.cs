@@ -422,10 +422,10 @@ public class EnemyAI : MonoBehaviour
         myState.setDir(newDir);
         
         float distance=Vector3.Distance(transform.position, lookAtCoords);
-        float velocity_x=(lookAtCoords.x-transform.position.x)/speed;
-        float velocity_y=(lookAtCoords.y-transform.position.y)/speed;
-        // Dividing by distance normalises the direction. Dividing by speed as well means a higher
-        // speed gives a smaller velocity. The distance must not be zero, or the result is NaN.
+        float velocity_x=(lookAtCoords.x-transform.position.x)*speed;
+        float velocity_y=(lookAtCoords.y-transform.position.y)*speed;
+        // Dividing by distance normalises the direction, scaled by speed. The distance must not be
+        // zero, or the result is NaN.
         this.velocity=new Vector2(velocity_x/distance, velocity_y/distance);
     }
     

@@ -67,7 +67,8 @@ public class SpouseControls : MonoBehaviour{
                 showButton = false;
             }
             else{
-                if(Vector3.Distance(this.transform.position, naaste.transform.position) > Vector3.Distance(this.transform.position, verste.transform.position)){
+                // A dead far one is never swapped in, or the prompt would flip back next frame.
+                if(verste.GetComponent<MyState>().isAlive() && Vector3.Distance(this.transform.position, naaste.transform.position) > Vector3.Distance(this.transform.position, verste.transform.position)){
                     GameObject swap = naaste;
                     naaste = verste;
                     verste = swap;

@@ -102,6 +102,19 @@ public class JobTests
         Assert.True(Find("Spouses").transform.Find("A-PickUp").gameObject.activeSelf);
         Start.Continue("1.5 press I", "1.6 release I", "1.8 show");
         Assert.True(Find("Spouses").GetComponent<MyState>().isFollowing());
+
+        // A dead player nearer the wives never takes the prompt from the living one.
+        Play(1, "0.1 show");
+        var wives = Find("Spouses").transform;
+        Find("A").transform.position = wives.position + new Vector3(2, 0, 0);
+        Find("Z").transform.position = wives.position + new Vector3(1, 0, 0);
+        Find("Z").GetComponent<MyState>().setHP(0);
+        Start.Continue("0.2 show");
+        for (int k = 0; k < 4; k++)
+        {
+            UnityEngine.Engine.Step();
+            Assert.True(wives.Find("A-PickUp").gameObject.activeSelf && !wives.Find("Z-PickUp").gameObject.activeSelf);
+        }
     }
 
     [Fact]
@@ -183,7 +196,10 @@ public class JobTests
         foreach (var e in enemies) e.SetActive(false);
         enemies[0].SetActive(true);
         enemies[0].transform.position = new Vector3(6, 119, 0);
-        Start.Continue("0.12 press Keypad4", "0.2 release Keypad4", "0.6 show");
+        Start.Continue("0.12 press Keypad4", "0.2 release Keypad4", "0.35 show");
+        // The swipe's interval has run out, but the 0.2s pause after it still holds.
+        Assert.False(Find("Z").GetComponent<Abilities>().isAvailable());
+        Start.Continue("0.6 show");
         Assert.True(enemies[0].GetComponent<MyState>().getHP() < 12);
     }
 
@@ -415,6 +431,12 @@ public class SpawnerTests
         var spawned = UnityEngine.Engine.objects.FindAll(o => o.name == "E-B");
         Assert.Equal(2, spawned.Count);
         Assert.True(spawned.TrueForAll(e => e.GetComponent<EnemyAI>().waveType));
+        // From the same spot, the one with the higher speed closes on the player faster.
+        var a = GameObject.Find("A").transform.position;
+        foreach (var e in spawned) e.transform.position = a + new Vector3(15, 0, 0);
+        spawned[1].GetComponent<EnemyAI>().speed = 2f;
+        Start.Continue("1.3 show");
+        Assert.True(Vector3.Distance(spawned[1].transform.position, a) < Vector3.Distance(spawned[0].transform.position, a));
     }
 }
 
