@@ -310,9 +310,8 @@ public class room{
                     enemy = GameObject.Instantiate(Resources.Load("Enemies/" + enemName , typeof(GameObject)), new Vector3(coords.x, coords.y - 7, 0), Quaternion.Euler(0,0,0)) as GameObject;
                 }
                 
-                // Outside tutorial phase 0 a normal enemy is spawned but never added to myBatch,
-                // so a later call spawns a full batch again.
-                if(TutState.tutPhase == 0){
+                // Every spawned enemy is kept in myBatch; "E-I" spawns only in tutorial phase 0.
+                if(enemy != null){
                     myBatch.Add(enemy);
                 }
                 

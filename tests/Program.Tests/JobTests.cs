@@ -294,6 +294,11 @@ public class JobTests
         Assert.Equal("Main CameraTut", Camera.main.gameObject.name);
         Assert.Equal(9, rooms.getRoom(7, 7).contains);
         Assert.Equal(10, rooms.getRoom(6, 6).contains);
+        // Once the overlay has faded, a room's enemies are still kept in its batch.
+        Start.Continue("12 show");
+        Assert.Equal(1, TutState.tutPhase);
+        var batch = SpawnWithoutMinions(0);
+        Assert.Equal(rooms.curr.batchCount, batch.Count);
     }
 
     [Fact]
