@@ -170,6 +170,8 @@ public class AliveORDead : MonoBehaviour
             if (Vector3.Distance(this.transform.eulerAngles, targetRot) > 1f )
             {
                 this.transform.eulerAngles = Vector3.Lerp(this.transform.rotation.eulerAngles, targetRot, 1f);
+                // A Lerp of 1 lands upright, so the next frame skips this branch.
+                this.fallenDown = false;
             } else {
                 
                 this.transform.eulerAngles = targetRot;

@@ -62,6 +62,8 @@ public class BombScript : MonoBehaviour
 
     private void explode()
     {
+        // Two triggers in one step must not set it off twice before it is destroyed.
+        if (exploding) { return; }
         exploding = true;
         // Centre is offset to match the collider offset and sprite base; radius 7.5.
         Collider2D[] hitEntities = Physics2D.OverlapCircleAll(new Vector3(transform.position.x + 0.09f, transform.position.y - 0.5f, transform.position.z), 7.5f);

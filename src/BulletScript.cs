@@ -38,7 +38,7 @@ public class BulletScript : MonoBehaviour
         {
             if (col.TryGetComponent<EnemyAI>(out var enemStats))
             {
-                if(enemStats != null || enemStats.getState().isAlive())
+                if(enemStats != null && enemStats.getState().isAlive())
                 {
                     // "E-O" takes knockback but no damage.
                     if(enemStats.gameObject.name != "E-O")
@@ -56,7 +56,7 @@ public class BulletScript : MonoBehaviour
         {
             if(col.TryGetComponent<CombatScript>(out var charStats))
             {
-                if(charStats != null || charStats.getState().isAlive())
+                if(charStats != null && charStats.getState().isAlive())
                 {
                     if(charStats.getState().getType() != "Enemy" && charStats.getState().getType() != "Giant")
                     {

@@ -248,6 +248,8 @@ public class EnemyAI : MonoBehaviour
             }
             else//if no targets found return to main
             {
+                // A slime frozen in its wind-up is freed once no target remains.
+                GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
                 goToMain(mainPos);
             }
             
@@ -291,7 +293,7 @@ public class EnemyAI : MonoBehaviour
                     myState.setAction("A");
                     GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
                     // Slimes freeze completely while winding up. The else branch below undoes this
-                    // once the target leaves range.
+                    // once the target leaves range, and waveScript once no target remains.
                     GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
                 }
                 else if (gameObject.name=="E-H")//armor

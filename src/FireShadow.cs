@@ -13,7 +13,8 @@ public class FireShadow : MonoBehaviour
 
     public void Start()
     {
-        startShadow();
+        // Callers run Start by hand before the engine does; the range is built only once.
+        if (endScale == new Vector3(0, 0, 0)) { startShadow(); }
     }
 
     private void Update()

@@ -75,6 +75,7 @@ public class PauseMenu : MonoBehaviour
 		AudioListener.volume = 1f;						//Unmute the sounds
 		// The static flag would otherwise carry the ended state into the next scene.
 		gameOver = false;								//Game not over anymore after quitting the game
+		gamePaused = false;								//Nor paused, so the next game's first Escape pauses
 		SceneManager.LoadScene(0);						//Load first scene, which is the menu
 	}
 	public void TogglePrompts(){						//Prompts will toggle on and off

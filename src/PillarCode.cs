@@ -21,7 +21,8 @@ public class PillarCode: MonoBehaviour{
 		// Once the giant is destroyed, or has no HP and no lives left, the pillar rises and
 		// removes itself.
 		if (this.myGiant == null || (this.myGiant.GetComponent<MyState>().getHP() == 0 && this.myGiant.GetComponent<MyState>().getLives() == 0)) {
-			FlyAway();
+			// Only the first frame starts the rise; FlyAway clears allowed.
+			if (this.allowed) { FlyAway(); }
 			return;
 		}
 
