@@ -111,23 +111,22 @@ public class CombatScript : MonoBehaviour
         {
             myState.setAttacked(true);
 
-            // Despite the names, forceInY becomes the x component and forceInx the y component,
-            // with the vertical push at half strength. 'B' sends it down and 'L' sends it left.
-            float forceInY = force, forceInx = force / 2;
+            // The vertical push is at half strength. 'B' sends it down and 'L' sends it left.
+            float forceInX = force, forceInY = force / 2;
             if (dir[0] == 'B')
             {
-                forceInx*=-1;
+                forceInY*=-1;
             }
 
             if (dir[1]=='L')
             {
-                forceInY*=-1;
+                forceInX*=-1;
             }
 
             // Restarting the timer lets a fresh hit extend the knockback instead of sharing the
             // old window.
             knockTimer = 0;
-            velocity = new Vector2(forceInY, forceInx);
+            velocity = new Vector2(forceInX, forceInY);
 
         }
         
@@ -215,19 +214,19 @@ public class CombatScript : MonoBehaviour
             myState.setAttacked(true);
 
             //knockback
-            float forceInY = force, forceInx = force / 2;
+            float forceInX = force, forceInY = force / 2;
             if (dir[0] == 'B')
-            {
-                forceInx*=-1;
-            }
-
-            if (dir[1]=='L')
             {
                 forceInY*=-1;
             }
 
+            if (dir[1]=='L')
+            {
+                forceInX*=-1;
+            }
+
             knockTimer = 0;
-            velocity = new Vector2(forceInY, forceInx);
+            velocity = new Vector2(forceInX, forceInY);
 
             //chain attack
             moveEnemies(force, dir, chainRadius);
