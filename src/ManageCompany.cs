@@ -224,9 +224,9 @@ public class ManageCompany : MonoBehaviour
                     }
                 }
 
-                MyState len = company[myState.totalFollowers() - 1].GetComponent<MyState>();
-                len.setFollowing(true);
-                len.getObject().transform.Find("Pick").GetComponent<AudioSource>().Play();
+                MyState newFollower = company[myState.totalFollowers() - 1].GetComponent<MyState>();
+                newFollower.setFollowing(true);
+                newFollower.getObject().transform.Find("Pick").GetComponent<AudioSource>().Play();
 
             }
             else
@@ -360,7 +360,7 @@ public class ManageCompany : MonoBehaviour
                 // Builds the direction from characters 2 and 3 of the action string, so the action
                 // must be at least 4 characters long here.
                 myState.setDir(myState.getAction()[2].ToString() + myState.getAction()[3]);
-                (GetComponent("Abilities") as Abilities).setAiming(false);
+                GetComponent<Abilities>().setAiming(false);
             }
 
             if (worldState.bothPlayersRecalling())

@@ -80,7 +80,6 @@ namespace UnityEngine
             foreach (var c in components) if (c is T t && !c.destroyed) return t;
             return null;
         }
-        public Component GetComponent(string typeName) => components.FirstOrDefault(c => c.GetType().Name == typeName);
         public T[] GetComponents<T>() where T : class => components.OfType<T>().ToArray();
         public bool TryGetComponent<T>(out T component) where T : class { component = GetComponent<T>(); return component != null; }
 
@@ -96,7 +95,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() where T : class => go.GetComponent<T>();
-        public Component GetComponent(string typeName) => go.GetComponent(typeName);
         public bool TryGetComponent<T>(out T component) where T : class => go.TryGetComponent(out component);
     }
 
