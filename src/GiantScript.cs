@@ -322,7 +322,7 @@ public class GiantScript : MonoBehaviour
             {
                 if(csObj.getState().getType() != "Enemy" && csObj.getState().getType() != "Giant" && csObj.getState().isAlive())
                 {
-                    return true;;
+                    return true;
                 }
             }
         }
