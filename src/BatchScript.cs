@@ -761,16 +761,16 @@ public class BatchScript : MonoBehaviour
   /// </summary>
   private void summonFireBall()
   {
-    GameObject coolFire = Instantiate(Resources.Load("Effects/Fire/FireBallShade", typeof(GameObject)), setShadowTarget(), Quaternion.Euler(0f, 0f, 0f)) as GameObject;
+    GameObject shade = Instantiate(Resources.Load("Effects/Fire/FireBallShade", typeof(GameObject)), setShadowTarget(), Quaternion.Euler(0f, 0f, 0f)) as GameObject;
     
-    coolFire.GetComponent<FireShadow>().Start();
+    shade.GetComponent<FireShadow>().Start();
 
-    fireBall = Instantiate(Resources.Load("Effects/Fire/FireBall", typeof(GameObject)), getShadowTarget(coolFire), Quaternion.Euler(0f, 0f, 0f)) as GameObject;
+    fireBall = Instantiate(Resources.Load("Effects/Fire/FireBall", typeof(GameObject)), getShadowTarget(shade), Quaternion.Euler(0f, 0f, 0f)) as GameObject;
     fireBall.GetComponent<FireBall>().shouldFall = true;
-    fireBall.GetComponent<FireBall>().myShadow = coolFire;
+    fireBall.GetComponent<FireBall>().myShadow = shade;
     
     fireBall.transform.Find("SecondFireBall").GetComponent<FireBall>().shouldFall = true;
-    fireBall.transform.Find("SecondFireBall").GetComponent<FireBall>().myShadow = coolFire;
+    fireBall.transform.Find("SecondFireBall").GetComponent<FireBall>().myShadow = shade;
 
     fireBall.GetComponent<FireBall>().Start();
   }
@@ -808,9 +808,9 @@ public class BatchScript : MonoBehaviour
       {
         atkInterval = atkFreq;
 
-        GameObject laserObj = new GameObject("Dart");
-        laserObj.AddComponent<BulletScript>();
-        laserObj.GetComponent<BulletScript>().createBullet(transform.position, nearestEnemy.gameObject.transform.position, myState.getDmg(), myState.getDir(), myState.getType());
+        GameObject dart = new GameObject("Dart");
+        dart.AddComponent<BulletScript>();
+        dart.GetComponent<BulletScript>().createBullet(transform.position, nearestEnemy.gameObject.transform.position, myState.getDmg(), myState.getDir(), myState.getType());
 
         GetComponent<AudioSource>().pitch = Random.Range(1.5f, 2.5f);
         GetComponent<AudioSource>().Play();

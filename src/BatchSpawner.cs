@@ -153,14 +153,14 @@ public class BatchSpawner : MonoBehaviour
 
     public void displayCurr() 
     {
-        int test = worldCoords.curr.contains;
-        if(test == 100)
+        int contents = worldCoords.curr.contains;
+        if(contents == 100)
         {
             Debug.Log("Empty");
         }
         else
         {
-            Debug.Log(enemArr[test]);
+            Debug.Log(enemArr[contents]);
         }
         
     }

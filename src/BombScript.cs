@@ -200,21 +200,21 @@ public class BombScript : MonoBehaviour
         this.sizer = 1;
         // Throw lands 10 units on x and 5 on y; the signs follow the direction code, default left
         // and down.
-        float tempx = -10F;
-        float tempy = -5f;
+        float offsetX = -10F;
+        float offsetY = -5f;
 
         if(dir[0] == 'T')
         {
-            tempy *= -1;
+            offsetY *= -1;
         }
 
         if(dir[1] == 'R')
         {
-            tempx *= -1;
+            offsetX *= -1;
         }
 
         this.startPos = dropPos;
-        this.endPos = new Vector3(startPos.x + tempx, startPos.y + tempy, startPos.z);
+        this.endPos = new Vector3(startPos.x + offsetX, startPos.y + offsetY, startPos.z);
 
         this.gameObject.AddComponent<SpriteRenderer>();
         this.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Effects/Bomb/Bomb1");

@@ -84,15 +84,15 @@ public class BulletScript : MonoBehaviour
         this.endPos = fnsh;
         travelTime = 0f;
         // Muzzle offset 0.7 by 0.3, mirrored by the direction code.
-        float tempx = 0.7f;
-        float tempy = 0.3f;
+        float offsetX = 0.7f;
+        float offsetY = 0.3f;
         if(dir[0] == 'B')
         {
-            tempy *= -1f;
+            offsetY *= -1f;
         }
         if(dir[1] == 'L')
         {
-            tempx *= -1f;
+            offsetX *= -1f;
         }
 
         bombTrigger = false;
@@ -109,7 +109,7 @@ public class BulletScript : MonoBehaviour
             speed = 0.05f;
             force = 1.5f;
         }
-        this.startPos = new Vector3(strt.x + tempx, strt.y + tempy, 0);
+        this.startPos = new Vector3(strt.x + offsetX, strt.y + offsetY, 0);
         this.transform.position = this.startPos;
         travelDist = Vector3.Distance(startPos, endPos);
 

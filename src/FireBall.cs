@@ -92,11 +92,11 @@ public class FireBall : MonoBehaviour
             flame.transform.parent=transform;
             // Flames spread ±size in x and from -size/3 to +size in y. Clouds sit higher, from
             // size/3 to 5/3·size.
-            float cimg=(float)size;
+            float spread=size;
             flame.AddComponent<FireFlame>();
             flame.GetComponent<FireFlame>().makeFlame("Fire", 
-            new Vector3(transform.position.x + (UnityEngine.Random.Range(0, 2 * cimg) - cimg), 
-            transform.position.y + UnityEngine.Random.Range(-cimg * (1.0f/3.0f), cimg), 0),
+            new Vector3(transform.position.x + (UnityEngine.Random.Range(0, 2 * spread) - spread), 
+            transform.position.y + UnityEngine.Random.Range(-spread * (1.0f/3.0f), spread), 0),
             gameObject);
             flames.Add(flame);
         }
@@ -109,11 +109,11 @@ public class FireBall : MonoBehaviour
             //Flame created
             GameObject flame=new GameObject("Black");
             flame.transform.parent=transform;
-            float cimg=(float)size;
+            float spread=size;
             flame.AddComponent<FireFlame>();
             flame.GetComponent<FireFlame>().makeFlame("Black", 
-            new Vector3(transform.position.x + (UnityEngine.Random.Range(0, 2 * cimg) - cimg), 
-            transform.position.y + UnityEngine.Random.Range(cimg * (1.0f/3.0f), cimg + cimg * (2.0f/3.0f)), 0), 
+            new Vector3(transform.position.x + (UnityEngine.Random.Range(0, 2 * spread) - spread), 
+            transform.position.y + UnityEngine.Random.Range(spread * (1.0f/3.0f), spread + spread * (2.0f/3.0f)), 0), 
             gameObject);
             blacks.Add(flame);
         }
@@ -132,11 +132,11 @@ public class FireBall : MonoBehaviour
                 flame.transform.parent=transform;
             }
             
-            float cimg=(float)size;
+            float spread=size;
             flame.AddComponent<FireFlame>();
             flame.GetComponent<FireFlame>().makeFlame("Smoke", 
-            new Vector3(transform.position.x + (UnityEngine.Random.Range(0, 2 * cimg) - cimg), 
-            transform.position.y + UnityEngine.Random.Range(cimg * (1.0f/3.0f), cimg + cimg * (2.0f/3.0f))
+            new Vector3(transform.position.x + (UnityEngine.Random.Range(0, 2 * spread) - spread), 
+            transform.position.y + UnityEngine.Random.Range(spread * (1.0f/3.0f), spread + spread * (2.0f/3.0f))
             , 0), 
             gameObject);
             smokes.Add(flame);

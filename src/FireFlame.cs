@@ -72,7 +72,7 @@ public class FireFlame : MonoBehaviour
                 //pop out animation
                 if (transform.localScale.x <= initialSize.x)
                 {
-                    // Grow time is shrinkDist*typeTime. With rem 1.2, shrinkDist is √(1.2²+1.2²+1)
+                    // Grow time is shrinkDist*typeTime. With flameSize 1.2, shrinkDist is √(1.2²+1.2²+1)
                     // ≈ 1.96, so growth takes ≈ 0.39 s at typeTime 0.2.
                     transform.localScale = Vector3.Lerp(new Vector3(0, 0, 0), initialSize, changeInterval/(shrinkDist*typeTime));
                 }
@@ -103,9 +103,9 @@ public class FireFlame : MonoBehaviour
         //appearance
         transform.position = flamePos;
         //min and max +0.5f both ends
-        float rem=UnityEngine.Random.Range(1.0f, 1.5f);
+        float flameSize=UnityEngine.Random.Range(1.0f, 1.5f);
         // z is 1, so the shrink distance includes z. The grow test above only checks x.
-        initialSize = new Vector3(rem, rem, 1);
+        initialSize = new Vector3(flameSize, flameSize, 1);
         transform.localScale = new Vector3(0, 0, 0);
         endSize = new Vector3(initialSize.x + 1.0f, initialSize.y + 1.0f, 0);
 

@@ -70,12 +70,12 @@ public class Respawning : MonoBehaviour{
             fallingAnim = false;
             transform.eulerAngles = new Vector3(0f,0f,0f); 
             if(this.gameObject.tag == "Spouse"){
-                Transform zee = this.transform.Find("AW");
-                SpriteRenderer zeeRend = zee.gameObject.GetComponent<SpriteRenderer>();
-                zeeRend.enabled = true;
-                zee = this.transform.Find("ZW");
-                zeeRend = zee.gameObject.GetComponent<SpriteRenderer>();
-                zeeRend.enabled = true;
+                Transform wife = this.transform.Find("AW");
+                SpriteRenderer wifeRend = wife.gameObject.GetComponent<SpriteRenderer>();
+                wifeRend.enabled = true;
+                wife = this.transform.Find("ZW");
+                wifeRend = wife.gameObject.GetComponent<SpriteRenderer>();
+                wifeRend.enabled = true;
                 
                 Transform shadow = this.transform.Find("SpousesShadow");
                 shadow.gameObject.SetActive(true);
@@ -94,9 +94,9 @@ public class Respawning : MonoBehaviour{
                     }
 
                     if(this.gameObject.tag == "Spouse"){
-                        Transform cr = Camera.main.gameObject.transform.Find("SpouseDeath");
-                        AudioSource deaSourc = cr.GetComponent<AudioSource>();
-                        deaSourc.Play();
+                        Transform deathObj = Camera.main.gameObject.transform.Find("SpouseDeath");
+                        AudioSource deathSound = deathObj.GetComponent<AudioSource>();
+                        deathSound.Play();
                         // Shrines wait until the wives have been parked to wait for revival.
                         myState.setRespawnTime(respawnFreq);
                     }

@@ -96,15 +96,15 @@ public class WaveSpawner : MonoBehaviour
         eState.comeClose(gate);
         CombatScript eComb = enemy.GetComponent<CombatScript>();
         EnemyAI eAI = enemy.GetComponent<EnemyAI>();
-        Respawning Rre = enemy.GetComponent<Respawning>();
+        Respawning eRespawn = enemy.GetComponent<Respawning>();
         eComb.myState = eState;
         eAI.myState = eState;
         eAI.combatCode = eComb;
         eAI.worldCoords = worldRooms;
         eAI.waveType = true;
-        Rre.myState = eState;
-        Rre.worldState = worldState;
-        Rre.Start();
+        eRespawn.myState = eState;
+        eRespawn.worldState = worldState;
+        eRespawn.Start();
         eAI.Start();
         spawnlings.Add(enemy);
     }

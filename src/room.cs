@@ -288,7 +288,7 @@ public class room{
                     GameObject mainCam = Camera.main.gameObject;
                     WorldRooms worldC = mainCam.GetComponent<WorldRooms>();
                     EnemyAI eAI = enemy.GetComponent<EnemyAI>();
-                    Respawning Rre = enemy.GetComponent<Respawning>();
+                    Respawning eRespawn = enemy.GetComponent<Respawning>();
 
                     eComb.myState = eState;
                     eAI.myState = eState;
@@ -299,9 +299,9 @@ public class room{
 
                     WorldState worldS = mainCam.GetComponent<WorldState>();
                     
-                    Rre.myState = eState;
-                    Rre.worldState = worldS;
-                    Rre.Start();
+                    eRespawn.myState = eState;
+                    eRespawn.worldState = worldS;
+                    eRespawn.Start();
                     eAI.Start();
 
 
@@ -328,28 +328,28 @@ public class room{
         // Each object is taken out of the list before it is destroyed, so the loop ends when the
         // list is empty.
         while(myBatch.Count > 0){
-            GameObject enember = myBatch[0];
-            myBatch.Remove(enember);
-            GameObject.Destroy(enember);
+            GameObject enemy = myBatch[0];
+            myBatch.Remove(enemy);
+            GameObject.Destroy(enemy);
         }
     }
 
     public void spawnPoints(){
-        GameObject wayPointBL = GameObject.Instantiate(Resources.Load("UI/WayPoints/WayPoint" , typeof(GameObject)), new Vector3(pointTL.x,pointTL.y,0f), Quaternion.Euler(0,0,0)) as GameObject;
-        myPoints.Add(wayPointBL);
-        wayPointBL = GameObject.Instantiate(Resources.Load("UI/WayPoints/WayPoint" , typeof(GameObject)), new Vector3(pointTR.x,pointTR.y,0f), Quaternion.Euler(0,0,0)) as GameObject;
-        myPoints.Add(wayPointBL);
-        wayPointBL = GameObject.Instantiate(Resources.Load("UI/WayPoints/WayPoint" , typeof(GameObject)), new Vector3(pointBL.x,pointBL.y,0f), Quaternion.Euler(0,0,0)) as GameObject;
-        myPoints.Add(wayPointBL);
-        wayPointBL = GameObject.Instantiate(Resources.Load("UI/WayPoints/WayPoint" , typeof(GameObject)), new Vector3(pointBR.x,pointBR.y,0f), Quaternion.Euler(0,0,0)) as GameObject;
-        myPoints.Add(wayPointBL);
+        GameObject wayPoint = GameObject.Instantiate(Resources.Load("UI/WayPoints/WayPoint" , typeof(GameObject)), new Vector3(pointTL.x,pointTL.y,0f), Quaternion.Euler(0,0,0)) as GameObject;
+        myPoints.Add(wayPoint);
+        wayPoint = GameObject.Instantiate(Resources.Load("UI/WayPoints/WayPoint" , typeof(GameObject)), new Vector3(pointTR.x,pointTR.y,0f), Quaternion.Euler(0,0,0)) as GameObject;
+        myPoints.Add(wayPoint);
+        wayPoint = GameObject.Instantiate(Resources.Load("UI/WayPoints/WayPoint" , typeof(GameObject)), new Vector3(pointBL.x,pointBL.y,0f), Quaternion.Euler(0,0,0)) as GameObject;
+        myPoints.Add(wayPoint);
+        wayPoint = GameObject.Instantiate(Resources.Load("UI/WayPoints/WayPoint" , typeof(GameObject)), new Vector3(pointBR.x,pointBR.y,0f), Quaternion.Euler(0,0,0)) as GameObject;
+        myPoints.Add(wayPoint);
     }
 
     public void despawnPoints(){
         while(myPoints.Count > 0){
-            GameObject enember = myPoints[0];
-            myPoints.Remove(enember);
-            GameObject.Destroy(enember);
+            GameObject wayPoint = myPoints[0];
+            myPoints.Remove(wayPoint);
+            GameObject.Destroy(wayPoint);
         }
     }
     public void makeHolder(){
